@@ -1,10 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Frames whose type is NONE ignore hover and clicks entirely.
+/// Frames whose type is none ignore hover and clicks entirely.
 /// </summary>
 public class ClickableFrame : MonoBehaviour {
-	public ScoreKeeper.ScoreType attributeType = ScoreKeeper.ScoreType.NONE;
+	public ScoreKeeper.ScoreType attributeType = ScoreKeeper.ScoreType.none;
 	public Texture frameHighlight;
 	private Texture frameNormal;
 	private ResultsPage results;
@@ -20,25 +20,25 @@ public class ClickableFrame : MonoBehaviour {
 
 	void OnMouseEnter()
 	{
-		if( attributeType != ScoreKeeper.ScoreType.NONE )
+		if( attributeType != ScoreKeeper.ScoreType.none )
 			hudSheen.Play();
 	}
 
 	void OnMouseOver()
 	{
-		if( attributeType != ScoreKeeper.ScoreType.NONE )
+		if( attributeType != ScoreKeeper.ScoreType.none )
 			renderer.material.mainTexture = frameHighlight;
 	}
 
 	void OnMouseExit()
 	{
-		if( attributeType != ScoreKeeper.ScoreType.NONE )
+		if( attributeType != ScoreKeeper.ScoreType.none )
 			renderer.material.mainTexture = frameNormal;
 	}
 
 	void OnMouseDown()
 	{
-		if( attributeType != ScoreKeeper.ScoreType.NONE )
+		if( attributeType != ScoreKeeper.ScoreType.none )
 		{
 			results.ClickedFrame( attributeType );
 			hudClick.Play();
