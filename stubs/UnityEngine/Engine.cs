@@ -77,10 +77,11 @@ namespace UnityEngine
 
         public static void MoveMouse(float x, float y) { Input.mousePosition = new Vector3(x, y, 0); }
 
-        /// <summary>Presses the left button at the point for one frame.</summary>
+        /// <summary>Moves to the point for a frame, then presses the left button there for one frame.</summary>
         public static void Click(float x, float y)
         {
             MoveMouse(x, y);
+            Frame();
             Input.mouseDown = true;
             Frame();
         }
@@ -448,7 +449,7 @@ namespace UnityEngine
             foreach (var o in objects)
                 if (o.inPlay)
                     foreach (var s in o.GetComponents<AudioSource>())
-                        if (s.isPlaying) sb.AppendFormat("sound: {0} ({1})\n", s.clip.name, o.name);
+                        if (s.isPlaying) sb.AppendFormat("sound: {0} ({1}) volume {2:0.##}\n", s.clip.name, o.name, s.volume);
             return sb.ToString();
         }
     }

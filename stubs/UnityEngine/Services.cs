@@ -156,7 +156,8 @@ namespace UnityEngine
 
         public static void DrawTexture(Rect position, Texture image)
         {
-            drawn.Add(string.Format("{0} at {1:0},{2:0}", image.name, position.x, position.y));
+            // Recorded with the screen's origin, bottom left.
+            drawn.Add(string.Format("{0} at {1:0},{2:0}", image.name, position.x, Screen.height - position.y));
         }
     }
 }
