@@ -101,10 +101,11 @@ public class CharController : MonoBehaviour
 
 	private void CheckPlantObstructions()
 	{
-		// Clear every flag first, since below only this step's hits are set true.
+		// Clear every flag first, since below only this step's hits are set true. A plant being
+		// moved keeps the half transparency BeginMove gave it.
 		grid.soilTiles.Each((row) => {
 			row.Each((tile) => {
-				if (tile.planted != null) {
+				if (tile.planted != null && !tile.planted.plantMoving) {
 					tile.planted.Obstructing = false;
 				}
 			});

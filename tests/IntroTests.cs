@@ -1,0 +1,19 @@
+using UnityEngine;
+using Xunit;
+
+public class IntroTests
+{
+	[Fact]
+	public void ClickingTheBirdStartsTheThemeAndClearsTheIntro()
+	{
+		var game = new Game();
+		Assert.Contains("sound: birdsong", game.Look());
+		game.Do("click 665 614\nwait 7");
+		string look = game.Look();
+		Assert.DoesNotContain("Intro/Bird", look);
+		Assert.DoesNotContain("Intro/Background", look);
+		Assert.Contains("sound: maintheme", look);
+		Assert.False(GameObject.Find("BlockingBox"));
+		Assert.Equal(0, Engine.Errors);
+	}
+}
