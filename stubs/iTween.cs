@@ -9,6 +9,8 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType { linear, easeInOutCubic, easeInOutBack }
 
+    static int launches;
+    int launch;
     string kind;
     Hashtable args;
     float begin, duration;
@@ -31,12 +33,13 @@ public class iTween : MonoBehaviour
     public static void ColorTo(GameObject target, Hashtable args) { Launch(target, "ColorTo", args); }
     public static void FadeTo(GameObject target, Hashtable args) { Launch(target, "FadeTo", args); }
 
-    /// <summary>A new tween of the same kind on the same object replaces the old one.</summary>
+    /// <summary>A call identical to a tween still running on the object is dropped.</summary>
     static void Launch(GameObject target, string kind, Hashtable args)
     {
-        foreach (var old in target.GetComponents<iTween>())
-            if (old.kind == kind && !old.finished) { old.finished = true; Destroy(old); }
+        foreach (var running in target.GetComponents<iTween>())
+            if (running.kind == kind && !running.finished && Same(running.args, args)) return;
         var tween = target.AddComponent<iTween>();
+        tween.launch = ++launches;
         tween.kind = kind;
         tween.args = args;
         tween.begin = Time.time + Number(args, "delay", 0f);
@@ -44,6 +47,14 @@ public class iTween : MonoBehaviour
         object e = args["easetype"];
         EaseType parsed;
         tween.ease = e is EaseType ? (EaseType)e : Enum.TryParse(e as string, out parsed) ? parsed : EaseType.linear;
+    }
+
+    static bool Same(Hashtable a, Hashtable b)
+    {
+        if (a.Count != b.Count) return false;
+        foreach (DictionaryEntry e in a)
+            if (!b.ContainsKey(e.Key) || !Equals(e.Value, b[e.Key])) return false;
+        return true;
     }
 
     static float Number(Hashtable args, string key, float otherwise)
@@ -56,6 +67,9 @@ public class iTween : MonoBehaviour
         if (finished || Time.time < begin) return;
         if (!begun)
         {
+            // A new tween of the same kind on the same object replaces the older ones as it starts.
+            foreach (var old in GetComponents<iTween>())
+                if (old.kind == kind && old.launch < launch && !old.finished) { old.finished = true; Destroy(old); }
             begun = true;
             Capture();
             Call("onstart");

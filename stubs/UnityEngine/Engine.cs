@@ -438,10 +438,13 @@ namespace UnityEngine
                     if (x1 - x0 < 1 || y1 - y0 < 1 || z.z < 0) continue;
                     var mat = r.current;
                     var tex = mat == null ? null : mat.mainTexture;
-                    string alpha = mat != null && mat.HasProperty("_Color") ? string.Format(" a={0:0.##}", mat.color.a)
+                    Color col = mat != null ? mat.color : Color.white;
+                    string alpha = mat != null && mat.HasProperty("_Color") ? string.Format(" a={0:0.##}", col.a) + (col.r + col.g + col.b < 2.99f ? string.Format(" rgb={0:0.##},{1:0.##},{2:0.##}", col.r, col.g, col.b) : "")
                                  : mat != null && mat.HasProperty("_TintColor") ? string.Format(" a={0:0.##}", mat.GetColor("_TintColor").a) : "";
                     string path = o.transform.parent != null ? o.transform.parent.name + "/" + o.name : o.name;
-                    seen.Add((z.z, string.Format("  {0} [{1:0},{2:0} {3:0},{4:0}] {5}{6}", path, x0, y0, x1, y1, tex == null ? "-" : tex.name, alpha)));
+                    Vector2 cell = mat != null ? mat.mainTextureOffset : Vector2.zero;
+                    string texture = tex == null ? "-" : cell.x != 0 || cell.y != 0 ? string.Format("{0}@{1:0.###},{2:0.###}", tex.name, cell.x, cell.y) : tex.name;
+                    seen.Add((z.z, string.Format("  {0} [{1:0},{2:0} {3:0},{4:0}] {5}{6}", path, x0, y0, x1, y1, texture, alpha)));
                 }
                 foreach (var line in seen.OrderBy(s => s.Item1)) sb.AppendLine(line.Item2);
             }
