@@ -41,6 +41,37 @@ public class Game
 		return new Game(true, prefs).Do("key P\nwait 0.5");
 	}
 
+	public static SoilGrid Grid { get { return Game.Get<SoilGrid>("CloudStuff/CloudSoil"); } }
+	public static GardenController Garden { get { return Game.Get<GardenController>("CloudStuff/CloudSoil"); } }
+	public static EnergyMeter Energy { get { return Game.Get<EnergyMeter>("EnergyMeter"); } }
+	public static CharController Mom { get { return Scene.mom.GetComponent<CharController>(); } }
+	public static int EnergyLeft { get { return Mathf.RoundToInt(Energy.EnergyPercent * 50); } }
+
+	/// <summary>Takes the seeded plants away, as the round's end does.</summary>
+	public Game Clear()
+	{
+		foreach (var row in Grid.soilTiles)
+			foreach (var tile in row)
+			{
+				if (tile.planted != null) tile.planted.Remove();
+				tile.planted = null;
+			}
+		return Do("wait 0.02");
+	}
+
+	/// <summary>Plants one, as the seasons' planters do.</summary>
+	public static Plant Put(string name, int i, int j)
+	{
+		Garden.AddPlant(Garden.plantDictionary.GetPlantDefinitionByName(name), i, j);
+		return Grid.soilTiles[i][j].planted;
+	}
+
+	/// <summary>Picks the tool by its hotkey, uses it on the tile, and puts it down again.</summary>
+	public Game Use(string key, int i, int j, float seconds = 3)
+	{
+		return Do(string.Format("key {0}\nclick {1}\nwait {2}\nkey {0}", key, Tile(i, j), seconds));
+	}
+
 	/// <summary>Where a tile's plant is on screen, in the main garden.</summary>
 	public static string Tile(int i, int j)
 	{
