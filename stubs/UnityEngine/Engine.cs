@@ -426,7 +426,8 @@ namespace UnityEngine
             foreach (var cam in Cameras().Reverse())
             {
                 Rect v = cam.pixelRect;
-                sb.AppendFormat("camera {0}: viewport {1:0},{2:0} {3:0}x{4:0}\n", cam.name, v.x, v.y, v.width, v.height);
+                Color sky = cam.backgroundColor;
+                sb.AppendFormat("camera {0}: viewport {1:0},{2:0} {3:0}x{4:0}, background {5:0.##},{6:0.##},{7:0.##}\n", cam.name, v.x, v.y, v.width, v.height, sky.r, sky.g, sky.b);
                 var seen = new List<(float, string)>();
                 foreach (var o in objects)
                 {
