@@ -516,7 +516,9 @@ public static class Scene
 		}
 		page.toMomButton.GetComponent<ToMomButton>().m_toMomScreen = ClosableScreen("ToMom", page, click, hover).m_credits;
 
-		journal = Obj("PlantJournal", null, 100, 10, 0, 0, 0, 0, "Journal/book");
+		journal = Obj("PlantJournal", null, 100, 10, 0, 0, 0, 0);
+		Obj("Book", journal, 0, 0, 0, 20, 0.1f, 15, "Journal/book");
+		page.plantJournalButton.GetComponent<PlantJournalButton>().m_plantJournalScreen = journal;
 		var display = journal.AddComponent<DisplayPlantJournal>();
 		display.plantDictionary = dictionary;
 		display.undiscoveredBackgroundColor = new Color(0.3f, 0.3f, 0.3f);

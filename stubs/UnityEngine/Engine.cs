@@ -440,12 +440,14 @@ namespace UnityEngine
                     var mat = r.current;
                     var tex = mat == null ? null : mat.mainTexture;
                     Color col = mat != null ? mat.color : Color.white;
-                    string alpha = mat != null && mat.HasProperty("_Color") ? string.Format(" a={0:0.##}", col.a) + (col.r + col.g + col.b < 2.99f ? string.Format(" rgb={0:0.##},{1:0.##},{2:0.##}", col.r, col.g, col.b) : "")
-                                 : mat != null && mat.HasProperty("_TintColor") ? string.Format(" a={0:0.##}", mat.GetColor("_TintColor").a) : "";
+                    string alpha = mat != null && mat.HasProperty("_TintColor") ? string.Format(" a={0:0.##}", mat.GetColor("_TintColor").a)
+                                 : mat != null && mat.HasProperty("_Color") ? string.Format(" a={0:0.##}", col.a) + (col.r + col.g + col.b < 2.99f ? string.Format(" rgb={0:0.##},{1:0.##},{2:0.##}", col.r, col.g, col.b) : "") : "";
                     string path = o.transform.parent != null ? o.transform.parent.name + "/" + o.name : o.name;
                     Vector2 cell = mat != null ? mat.mainTextureOffset : Vector2.zero;
                     string texture = tex == null ? "-" : cell.x != 0 || cell.y != 0 ? string.Format("{0}@{1:0.###},{2:0.###}", tex.name, cell.x, cell.y) : tex.name;
-                    seen.Add((z.z, string.Format("  {0} [{1:0},{2:0} {3:0},{4:0}] {5}{6}", path, x0, y0, x1, y1, texture, alpha)));
+                    Vector3 turn = o.transform.eulerAngles;
+                    string turned = turn.x != 0 || turn.y != 0 || turn.z != 0 ? string.Format(" turned {0:0},{1:0},{2:0}", turn.x, turn.y, turn.z) : "";
+                    seen.Add((z.z, string.Format("  {0} [{1:0},{2:0} {3:0},{4:0}] {5}{6}{7}", path, x0, y0, x1, y1, texture, alpha, turned)));
                 }
                 foreach (var line in seen.OrderBy(s => s.Item1)) sb.AppendLine(line.Item2);
             }
