@@ -27,7 +27,6 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override bool Equals(object other) { return other is Object o ? this == o : other == null && IsNull(this); }
         public override int GetHashCode() { return instanceId; }
-        public override string ToString() { return name; }
 
         public static Object Instantiate(Object original) { return Engine.Copy(original); }
 
@@ -238,8 +237,6 @@ namespace UnityEngine
         {
             localRotation = Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis) * localRotation;
         }
-
-        public int childCount { get { return children.Count; } }
 
         /// <summary>A path of child names; inactive children are found too.</summary>
         public Transform Find(string name)
