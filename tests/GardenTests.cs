@@ -34,6 +34,7 @@ public class GardenTests
 		Assert.False(tutorial.tutorialMode);
 		Assert.Equal("CloudStuff", Scene.mom.transform.parent.name);
 		Assert.Equal(40f, Camera.main.transform.position.z, 2);
+		Assert.False(GameObject.Find("BirdMomTransport"));
 		Assert.Equal(0, Engine.Errors);
 	}
 

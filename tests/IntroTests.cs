@@ -8,6 +8,9 @@ public class IntroTests
 	{
 		var game = new Game();
 		Assert.Contains("sound: birdsong", game.Look());
+		game.Do("mouse 665 614\nwait 0.1");
+		Assert.Contains("sound: birdchirp", game.Look());
+		Assert.Contains("Intro/Bird [614,563 717,666] birdidlehighlight", game.Look());
 		game.Do("click 665 614\nwait 7");
 		string look = game.Look();
 		Assert.DoesNotContain("Intro/Bird", look);
