@@ -1,10 +1,11 @@
+using System;
 using System.Collections.Generic;
 
 namespace TorviVia.NaturalLanguage {
   public delegate bool Predicate<T1, T2>(T1 arg1, T2 arg2);
 
   public static class EnumerableExtensions {
-    public static void Each<T>(this IEnumerable<T> items, System.Action<T> callback) {
+    public static void Each<T>(this IEnumerable<T> items, Action<T> callback) {
       foreach (T item in items) {
         callback(item);
       }
@@ -13,7 +14,7 @@ namespace TorviVia.NaturalLanguage {
     /// <summary>
     /// The index counts from 0.
     /// </summary>
-    public static void EachWithIndex<T>(this IEnumerable<T> items, System.Action<T, int> callback) {
+    public static void EachWithIndex<T>(this IEnumerable<T> items, Action<T, int> callback) {
       var index = 0;
       foreach (T item in items) {
         callback(item, index++);
