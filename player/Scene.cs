@@ -73,11 +73,9 @@ public static class Scene
 
 	static ScoreKeeper.ScoreType Type(string name) { return (ScoreKeeper.ScoreType)System.Enum.Parse(typeof(ScoreKeeper.ScoreType), name, true); }
 
-	static T Hover<T>(T button, AudioSource hover) where T : Component
+	static void Hover(Component button, AudioSource hover)
 	{
-		var p = button.gameObject.AddComponent<PlaySoundOnMouseOver>();
-		p.m_soundSource = hover;
-		return button;
+		button.gameObject.AddComponent<PlaySoundOnMouseOver>().m_soundSource = hover;
 	}
 
 	// ---- the scene ----

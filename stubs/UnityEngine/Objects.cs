@@ -32,8 +32,7 @@ namespace UnityEngine
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
-            var copy = Engine.Copy(original, position, rotation);
-            return copy;
+            return Engine.Copy(original, position, rotation);
         }
 
         /// <summary>Takes effect at the end of the frame.</summary>
