@@ -108,6 +108,7 @@ public static class Scene
 		bgm.birdSong = Sound(Obj("BirdSong", bgm.gameObject, 0, 0, 0, 1, 1, 1), "birdsong", 10f);
 		bgm.mainTheme = Sound(Obj("MainTheme", bgm.gameObject, 0, 0, 0, 1, 1, 1), "maintheme", 200f);
 		bgm.secondTheme = Sound(Obj("SecondTheme", bgm.gameObject, 0, 0, 0, 1, 1, 1), "secondtheme", 182f);
+		bgm.mainTheme.loop = bgm.secondTheme.loop = true;
 
 		var cursor = new GameObject("Cursor").AddComponent<CustomCursor>();
 		cursor.cursorImage = Tex("Cursor/NormalPointer");
@@ -209,7 +210,7 @@ public static class Scene
 		// Tutorial garden
 		var tutorialFront = Obj("TutorialCloudFront", tutorialCloud, 0, 3, -6.5f, 18, 0.1f, 1.5f, "cloudforegroundflat");
 		tutorialCloud.AddComponent<BouncyCloud>().m_frontLayer = tutorialFront;
-		var blockingBox = Obj("BlockingBox", null, 0, 5, -1, 16, 0.1f, 9, null, tutorialObject, true);
+		var blockingBox = Obj("BlockingBox", null, 0, 5, 0, 20, 0.1f, 15, null, tutorialObject, true);
 		var can = Tool("WateringCan", -7, water, "WateringCanCollected", click);
 		var shovel = Tool("Shovel", -5, move, "ShovelCollected", click);
 		var trash = Tool("TrashCan", -3, remove, "TrashCanCollected", click);
@@ -297,7 +298,7 @@ public static class Scene
 		b.m_active = Tex("HUD/" + action + "buttonactive");
 		b.m_disabled = Tex("HUD/" + action + "buttondisabled");
 		Hover(b, hover);
-		Event(go, "Pop", iTweenEvent.TweenType.ScaleTo, "scale", V(1.6f, 0.1f, 1.6f), "time", 0.5f, "easetype", "easeInOutBack");
+		Event(go, "Pop", iTweenEvent.TweenType.ScaleFrom, "scale", V(2.4f, 0.1f, 2.4f), "time", 0.5f, "easetype", "easeInOutBack");
 		Obj(name.Replace("Button", "Tooltip"), go, 0, 1, 1.2f, 2.5f, 1, 0.5f, "HUD/" + action + "tooltip").active = false;
 		return b;
 	}
@@ -515,7 +516,7 @@ public static class Scene
 		page.toMomButton.GetComponent<ToMomButton>().m_toMomScreen = ClosableScreen("ToMom", page, click, hover).m_credits;
 
 		journal = Obj("PlantJournal", null, 100, 10, 0, 0, 0, 0);
-		Obj("Book", journal, 0, 0, 0, 20, 0.1f, 15, "Journal/book");
+		Obj("Book", journal, 0, 0, 0, 20, 0.1f, 15, "Journal/book", hud, true);
 		page.plantJournalButton.GetComponent<PlantJournalButton>().m_plantJournalScreen = journal;
 		var display = journal.AddComponent<DisplayPlantJournal>();
 		display.plantDictionary = dictionary;

@@ -30,6 +30,7 @@ public class iTween : MonoBehaviour
     public static void MoveTo(GameObject target, Hashtable args) { Launch(target, "MoveTo", args); }
     public static void MoveBy(GameObject target, Hashtable args) { Launch(target, "MoveBy", args); }
     public static void ScaleTo(GameObject target, Hashtable args) { Launch(target, "ScaleTo", args); }
+    public static void ScaleFrom(GameObject target, Hashtable args) { Launch(target, "ScaleFrom", args); }
     public static void ColorTo(GameObject target, Hashtable args) { Launch(target, "ColorTo", args); }
     public static void FadeTo(GameObject target, Hashtable args) { Launch(target, "FadeTo", args); }
 
@@ -93,7 +94,7 @@ public class iTween : MonoBehaviour
 
     void Capture()
     {
-        object target = args[kind == "ScaleTo" ? "scale" : "position"];
+        object target = args[kind.StartsWith("Scale") ? "scale" : "position"];
         switch (kind)
         {
             case "MoveTo":
@@ -102,11 +103,14 @@ public class iTween : MonoBehaviour
                 break;
             case "MoveBy":
                 from = transform.localPosition;
-                to = from + (args["amount"] is Vector3 amount ? amount : new Vector3(Number(args, "x", 0), Number(args, "y", 0), Number(args, "z", 0)));
+                to = from + new Vector3(Number(args, "x", 0), Number(args, "y", 0), Number(args, "z", 0));
                 break;
             case "ScaleTo":
+            case "ScaleFrom":
                 from = transform.localScale;
                 to = target is Transform s ? s.localScale : target is Vector3 sv ? sv : Axes(from);
+                // ScaleFrom starts at the given scale and ends at the object's own.
+                if (kind == "ScaleFrom") (from, to) = (to, from);
                 break;
             default:
                 bool children = !args.ContainsKey("includechildren") || (bool)args["includechildren"];
@@ -125,7 +129,7 @@ public class iTween : MonoBehaviour
     void Apply(float e)
     {
         Vector3 v = from + (to - from) * e;
-        if (kind == "ScaleTo") transform.localScale = v;
+        if (kind.StartsWith("Scale")) transform.localScale = v;
         else if (kind == "MoveBy" || (kind == "MoveTo" && Local)) transform.localPosition = v;
         else if (kind == "MoveTo") transform.position = v;
         for (int i = 0; i < materials.Count; i++)

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTweenEvent : MonoBehaviour
 {
-    public enum TweenType { MoveTo, MoveBy, ScaleTo, ColorTo, FadeTo }
+    public enum TweenType { MoveTo, MoveBy, ScaleTo, ScaleFrom, ColorTo, FadeTo }
 
     public string tweenName = "";
     public TweenType type;
@@ -27,6 +27,7 @@ public class iTweenEvent : MonoBehaviour
             case TweenType.MoveTo: iTween.MoveTo(gameObject, values); break;
             case TweenType.MoveBy: iTween.MoveBy(gameObject, values); break;
             case TweenType.ScaleTo: iTween.ScaleTo(gameObject, values); break;
+            case TweenType.ScaleFrom: iTween.ScaleFrom(gameObject, values); break;
             case TweenType.ColorTo: iTween.ColorTo(gameObject, values); break;
             default: iTween.FadeTo(gameObject, values); break;
         }

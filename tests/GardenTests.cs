@@ -11,7 +11,10 @@ public class GardenTests
 	{
 		var game = new Game().Do(Bird + "key W");
 		Assert.Null(Game.Mom.currentAction);
-		game.Do("click 154 665\nwait 1.5");
+		game.Do("click 154 665\nwait 1.2");
+		Assert.DoesNotContain("WaterButton [61,36 143,118]", game.Look());
+		game.Do("wait 0.5");
+		Assert.Contains("WaterButton [61,36 143,118]", game.Look());
 		Assert.False(GameObject.Find("WateringCan"));
 		Assert.False(Game.Get<HUDButton>("WaterButton").Disabled);
 		Assert.True(Game.Get<HUDButton>("MoveButton").Disabled);

@@ -8,6 +8,8 @@ public class IntroTests
 	{
 		var game = new Game();
 		Assert.Contains("sound: birdsong", game.Look());
+		game.Do("click 154 665\nwait 1.5");
+		Assert.True(Game.Get<HUDButton>("WaterButton").Disabled);
 		game.Do("mouse 665 614\nwait 0.1");
 		Assert.Contains("sound: birdchirp", game.Look());
 		Assert.Contains("Intro/Bird [614,563 717,666] birdidlehighlight", game.Look());

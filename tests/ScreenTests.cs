@@ -117,7 +117,10 @@ public class ScreenTests
 		string prefs = Path.GetTempFileName();
 		Game.Round(prefs).Clear();
 		Game.Put("Generosity", 0, 0);
-		var game = new Game(true, prefs).Do("key E\nwait 3\nclick 614 128\nwait 1");
+		var game = new Game(true, prefs).Do("key E\nwait 3\nclick 614 128\nwait 1\nclick 77 77");
+		Assert.Null(Game.Mom.currentAction);
+		game.Do("click 205 128\nwait 1");
+		Assert.True(GameObject.Find("Results/ReplayButton"));
 		string look = game.Look();
 		Assert.Contains("Entry8/Plant [829,190 911,284] plantSpritesNormal@0,0.875 a=1\n", look);
 		Assert.Contains("Entry0/Plant [113,549 195,642] plantSpritesNormal@0.5,0.875 a=1 rgb=0,0,0", look);
@@ -181,21 +184,12 @@ public class ScreenTests
 	[Fact]
 	public void CamerasKeepAFourByThreeViewWithBars()
 	{
-		Engine.Reset();
-		Screen.SetResolution(1280, 720, false);
-		Scene.Build();
-		Engine.Begin();
-		Engine.Frame();
-		Assert.Contains("camera Main Camera: viewport 160,0 960x720", Engine.Render());
-		Assert.Contains("camera HUD Camera: viewport 160,0 960x720", Engine.Render());
-		Engine.Click(755, 576);
+		var game = new Game(false, null, 1280, 720);
+		Assert.Contains("camera Main Camera: viewport 160,0 960x720", game.Look());
+		Assert.Contains("camera HUD Camera: viewport 160,0 960x720", game.Look());
+		game.Do("click 755 576");
 		Assert.True(Game.Get<BirdAnimationController>("Intro/Bird").Clicked);
-		Engine.Reset();
-		Screen.SetResolution(800, 800, false);
-		Scene.Build();
-		Engine.Begin();
-		Engine.Frame();
-		Assert.Contains("camera Main Camera: viewport 0,100 800x600", Engine.Render());
+		Assert.Contains("camera Main Camera: viewport 0,100 800x600", new Game(false, null, 800, 800).Look());
 	}
 
 	[Fact]
@@ -217,5 +211,8 @@ public class ScreenTests
 		Assert.NotEqual(star, stars.mainTexture);
 		game.Do("wait 3");
 		Assert.False(GameObject.Find("Sparkle"));
+		game = new Game().Do("click 665 614\nwait 203");
+		Assert.Contains("sound: maintheme (MainTheme) volume 0.", game.Look());
+		Assert.Contains("sound: secondtheme", game.Look());
 	}
 }
