@@ -415,8 +415,16 @@ namespace UnityEngine
 
         // ---- the render ----
 
+        /// <summary>A texture slot's texture, with its offset where it has one.</summary>
+        static string Slot(Material mat, string name)
+        {
+            Vector2 cell = mat.GetTextureOffset(name);
+            string tex = mat.GetTexture(name).name;
+            return cell.x != 0 || cell.y != 0 ? string.Format("{0}@{1:0.###},{2:0.###}", tex, cell.x, cell.y) : tex;
+        }
+
         /// <summary>
-        /// A text list of what each camera sees (screen rectangle, texture and alpha, topmost
+        /// A text list of what each camera sees (screen rectangle, texture slots, alpha, light, topmost
         /// first), the images drawn with GUI and the sounds playing.
         /// </summary>
         public static string Render()
@@ -432,6 +440,15 @@ namespace UnityEngine
                 foreach (var o in objects)
                 {
                     var r = o.renderer;
+                    string path = o.transform.parent != null ? o.transform.parent.name + "/" + o.name : o.name;
+                    var light = o.GetComponent<Light>();
+                    string lit = light != null && light.enabled ? string.Format(" intensity={0:0.##}", light.intensity) : "";
+                    if (o.inPlay && (r == null || !r.enabled) && lit != "")
+                    {
+                        // A light without a renderer shows at its point.
+                        Vector3 p = cam.WorldToScreenPoint(o.transform.position);
+                        if (v.Contains(p) && p.z >= 0) seen.Add((p.z, string.Format("  {0} [{1:0},{2:0}]{3}", path, p.x, p.y, lit)));
+                    }
                     if (!o.inPlay || r == null || !r.enabled) continue;
                     Bounds b = r.bounds;
                     Vector3 a = cam.WorldToScreenPoint(b.min), z = cam.WorldToScreenPoint(b.max);
@@ -442,12 +459,12 @@ namespace UnityEngine
                     Color col = mat != null ? mat.color : Color.white;
                     string alpha = mat != null && mat.HasProperty("_TintColor") ? string.Format(" a={0:0.##}", mat.GetColor("_TintColor").a)
                                  : mat != null && mat.HasProperty("_Color") ? string.Format(" a={0:0.##}", col.a) + (col.r + col.g + col.b < 2.99f ? string.Format(" rgb={0:0.##},{1:0.##},{2:0.##}", col.r, col.g, col.b) : "") : "";
-                    string path = o.transform.parent != null ? o.transform.parent.name + "/" + o.name : o.name;
-                    Vector2 cell = mat != null ? mat.mainTextureOffset : Vector2.zero;
-                    string texture = tex == null ? "-" : cell.x != 0 || cell.y != 0 ? string.Format("{0}@{1:0.###},{2:0.###}", tex.name, cell.x, cell.y) : tex.name;
+                    string texture = tex == null ? "-" : Slot(mat, "_MainTex") + (mat.mainTextureScale.x < 0 ? " mirrored" : "");
+                    foreach (var slot in mat == null ? new string[0] : mat.TextureSlots.Where(n => n != "_MainTex" && mat.GetTexture(n) != null))
+                        texture += " " + slot + "=" + Slot(mat, slot);
                     Vector3 turn = o.transform.eulerAngles;
                     string turned = turn.x != 0 || turn.y != 0 || turn.z != 0 ? string.Format(" turned {0:0},{1:0},{2:0}", turn.x, turn.y, turn.z) : "";
-                    seen.Add((z.z, string.Format("  {0} [{1:0},{2:0} {3:0},{4:0}] {5}{6}{7}", path, x0, y0, x1, y1, texture, alpha, turned)));
+                    seen.Add((z.z, string.Format("  {0} [{1:0},{2:0} {3:0},{4:0}] {5}{6}{7}{8}", path, x0, y0, x1, y1, texture, alpha, turned, lit)));
                 }
                 foreach (var line in seen.OrderBy(s => s.Item1)) sb.AppendLine(line.Item2);
             }
