@@ -55,7 +55,11 @@ public static class Program
 				case "wait": Engine.Run(Number(words[1])); return true;
 				case "mouse": Engine.MoveMouse(Number(words[1]), Number(words[2])); Engine.Frame(); return true;
 				case "click": Engine.Click(Number(words[1]), Number(words[2])); return true;
-				case "key": Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); return true;
+				case "key":
+					// Names only: Enum.Parse would take a number as the key's value.
+					if (!char.IsLetter(words[1][0])) return false;
+					Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+					return true;
 				case "look": Console.Write(Engine.Render()); return true;
 			}
 		}

@@ -101,8 +101,8 @@ public class CharController : MonoBehaviour
 
 	private void CheckPlantObstructions()
 	{
-		// Clear every flag first, since below only this step's hits are set true. A plant being
-		// moved keeps the half transparency BeginMove gave it.
+		// Clear the flag of every plant but the one being moved, which keeps the half transparency
+		// BeginMove gave it; below only this step's hits are set true.
 		grid.soilTiles.Each((row) => {
 			row.Each((tile) => {
 				if (tile.planted != null && !tile.planted.plantMoving) {

@@ -10,10 +10,11 @@ using Xunit;
 /// </summary>
 public class Game
 {
-	public Game(bool editor = false, string prefs = null)
+	public Game(bool editor = false, string prefs = null, int width = 1024, int height = 768)
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs ?? Path.GetTempFileName());
 		Engine.Reset();
+		Screen.SetResolution(width, height, false);
 		Application.isEditor = editor;
 		Scene.Build();
 		Engine.Begin();
