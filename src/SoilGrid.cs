@@ -295,8 +295,8 @@ public class SoilGrid : MonoBehaviour
 				int i = Mathf.FloorToInt((zcoord - zPadding) / rowSize);
 				Plant planty = null;
 			
-				// The indices below are used even if this check fails, so a click in the padding
-				// while choosing a destination still reaches soilTiles[i][j].
+				// A click in the padding gives indices outside the grid: it walks to the hit point, but
+				// picks no destination.
 				if(j >= 0 && j <= cols - 1 && i >= 0 && i <= rows- 1)
 				{
 					if(m_soilTiles[i][j].planted != null) planty = m_soilTiles[i][j].planted;
@@ -304,6 +304,9 @@ public class SoilGrid : MonoBehaviour
 				
 				if(m_momController.selectPlantDestination)
 				{
+					if(j < 0 || j > cols - 1 || i < 0 || i > rows - 1)
+						return;
+					
 					// Swap: both tile entries are changed first, then the plant that was displaced
 					// is snapped straight to the old tile of the selected plant.
 					if(planty != null)

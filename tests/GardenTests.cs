@@ -141,6 +141,8 @@ public class GardenTests
 		int before = Game.EnergyLeft;
 		game.Do("key M\nclick " + Game.Tile(0, 0) + "\nwait 2");
 		Assert.Equal(0.5f, a.renderer.material.color.a);
+		game.Do("click 120 196\nwait 0.1");
+		Assert.Equal(0, Engine.Errors);
 		game.Do("mouse " + Game.Tile(2, 4) + "\nwait 0.1");
 		var ghost = GameObject.Find("GhostPlant");
 		Assert.True(ghost);
