@@ -50,9 +50,8 @@ public class FadeIn : MonoBehaviour {
         float startAlpha = fadeAmount < 0 ? 1.0f : 0.0f;
         float goalAlpha = fadeAmount < 0 ? 0.0f : 1.0f;
         float alpha = startAlpha;
-        // The loop ends only when alpha lands approximately on the goal. That depends on the step
-        // dividing 1 evenly, such as 0.01.
-        while (!Mathf.Approximately(alpha, goalAlpha)) {
+        // The loop ends when alpha is within half a step of the goal.
+        while (Mathf.Abs(goalAlpha - alpha) > Mathf.Abs(fadeAmount) / 2) {
             materials.Each(m => {
                 var color = m.GetColor(colorName);
                 m.SetColor(colorName, new Color(color.r, color.g, color.b, alpha));

@@ -60,9 +60,8 @@ public class FakeIntensityGlowBug : MonoBehaviour {
         float startAlpha = fadeAmount < 0 ? 0.5f : 0.0f;
         float goalAlpha = fadeAmount < 0 ? 0.0f : 0.5f;
         float alpha = startAlpha;
-        // Ends only when alpha reaches approximately 0 or 0.5, so fadeAmount needs to step onto
-        // that value.
-        while (!Mathf.Approximately(alpha, goalAlpha)) {
+        // Ends when alpha is within half a step of 0 or 0.5.
+        while (Mathf.Abs(goalAlpha - alpha) > Mathf.Abs(fadeAmount) / 2) {
             materials.Each(m => {
                 var color = m.GetColor(colorName);
                 m.SetColor(colorName, new Color(color.r, color.g, color.b, alpha));

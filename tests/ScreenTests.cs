@@ -33,7 +33,11 @@ public class ScreenTests
 		var game = Game.Round().Do("key Alpha8\nkey Alpha8\nwait 0.5");
 		Assert.DoesNotContain("Bug1/BugSprite", game.Look());
 		Assert.Contains("Bug0/BugSprite", game.Look());
+		var fadingOut = Game.Get<FakeIntensityGlowBug>("BackgroundGarden/Bug1/BugSprite/BugGlow");
+		fadingOut.fadeAmount = -0.01f;
+		fadingOut.Play();
 		game.Do("key Alpha8\nwait 28");
+		Assert.InRange(fadingOut.renderer.material.GetColor("_TintColor").a, 0f, 0.02f);
 		Assert.Contains("Bug1/BugSprite", game.Look());
 		Assert.Contains("GardenPlant1 [", game.Look());
 		Assert.Contains("gardenplants@0.25,0.25", game.Look());
@@ -136,6 +140,9 @@ public class ScreenTests
 		Assert.Equal(2, journal().pageNumber);
 		game.Do("click 77 77\nwait 2");
 		Assert.Equal(1, journal().pageNumber);
+		journal().rightPage.GetComponent<FadeIn>().Play();
+		game.Do("wait 2.5");
+		Assert.InRange(Game.Get<Renderer>("PlantJournal/Page2Pivot/Page2/Entry0/Background").material.color.a, 0f, 0.02f);
 		game.Do("click 973 717\nwait 1");
 		Assert.DoesNotContain("Entry", game.Look());
 	}
