@@ -115,7 +115,7 @@ public class Plant : MonoBehaviour {
 		}
 		set {
 			m_mature = value;
-			if (m_mature) {
+			if (m_mature && !IsInvoking("AddToScore")) {
 				InvokeRepeating("AddToScore", 0f, 1f);
 			}
 		}

@@ -61,10 +61,11 @@ public class RoundTests
 	{
 		var game = Game.Round().Clear();
 		var keeper = Game.Get<ScoreKeeper>("CloudStuff/CloudSoil");
-		Game.Put("Generosity", 0, 0);
+		var plant = Game.Put("Generosity", 0, 0);
 		game.Use("W", 0, 0, 6);
 		float score = keeper.GetScoreFor(ScoreKeeper.ScoreType.generosity);
 		Assert.True(score > 0);
+		plant.mature = true;
 		game.Do("wait 2");
 		Assert.Equal(score + 4, keeper.GetScoreFor(ScoreKeeper.ScoreType.generosity), 1);
 

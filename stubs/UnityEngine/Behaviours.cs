@@ -51,5 +51,7 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.Invoke { owner = this, methodName = methodName, next = Time.time + time, rate = repeatRate });
         }
+
+        public bool IsInvoking(string methodName) { return Engine.invokes.Exists(i => i.owner == this && i.methodName == methodName); }
     }
 }
