@@ -38,6 +38,7 @@ public class BGMController : MonoBehaviour {
 			yield return new WaitForEndOfFrame ();
 		}
 		mainTheme.Stop ();
+		currentTheme = 2;
 		StartCoroutine ("WaitAndFadeInFirst");
 	}
 	
@@ -52,6 +53,7 @@ public class BGMController : MonoBehaviour {
 			yield return new WaitForEndOfFrame ();
 		}
 		secondTheme.Stop ();
+		currentTheme = 1;
 		StartCoroutine ("WaitAndFadeInSecond");
 	}
 	
@@ -64,6 +66,7 @@ public class BGMController : MonoBehaviour {
 				var audio1 = currentTheme == 1 ? mainTheme : secondTheme;
 				var audio2 = currentTheme == 1 ? secondTheme : mainTheme;
 				
+				if (!audio2.isPlaying) audio2.Play ();
 				var fTimeCounter = 0f;
 				// Clamp01 makes the counter reach exactly 1, so the loop ends after about one
 				// second of deltaTime.

@@ -218,8 +218,18 @@ public class ScreenTests
 		Assert.NotEqual(star, stars.mainTexture);
 		game.Do("wait 3");
 		Assert.False(GameObject.Find("Sparkle"));
-		game = new Game().Do("click 665 614\nwait 203");
+		game = new Game().Do("click 665 614\nwait 7");
+		var bgm = Game.Get<BGMController>("BGM");
+		bgm.SwitchThemes();
+		game.Do("wait 1.5");
+		Assert.Contains("sound: secondtheme (SecondTheme) volume 1", game.Look());
+		bgm.SwitchThemes();
+		game.Do("wait 194.5");
 		Assert.Contains("sound: maintheme (MainTheme) volume 0.", game.Look());
 		Assert.Contains("sound: secondtheme", game.Look());
+		game.Do("wait 9");
+		bgm.SwitchThemes();
+		game.Do("wait 1.5");
+		Assert.Contains("sound: maintheme (MainTheme) volume 1", game.Look());
 	}
 }
