@@ -68,6 +68,7 @@ public class KidManager : MonoBehaviour {
           // Each accessory child must be named exactly as its score type, or Find returns null and
           // this line throws.
           GameObject go = toddle.transform.Find(st.scoreType.ToString()).gameObject;
+          if (go.renderer.enabled) return;
           go.renderer.enabled = true;
           if (toddle.active) iTweenEvent.GetEvent(go, "FadeInAccessory").Play();
         }

@@ -24,6 +24,7 @@ public class ScreenTests
 		Assert.DoesNotContain("Toddle/love", game.Look());
 		game.Do("key Alpha7\nwait 1.5");
 		Assert.Contains("Toddle/love", game.Look());
+		Assert.Empty(Game.Get<Transform>("KidManager/Toddle/love").GetComponents<iTween>());
 		Assert.DoesNotContain("Toddle/altruism", game.Look());
 	}
 
