@@ -71,6 +71,7 @@ public class GameTimer : MonoBehaviour {
         gardenController.BeginGame();
         m_started = true;
         m_startTime = Time.time;
+        m_extraTime = 0;
         gameEnded = false;
     }
 

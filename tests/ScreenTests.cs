@@ -185,6 +185,7 @@ public class ScreenTests
 		Assert.True(PlayerPrefs.HasKey("Generosity-1") || PlayerPrefs.HasKey("Patience-1") || PlayerPrefs.HasKey("Creativity-1") || PlayerPrefs.HasKey("Spirituality-1"));
 		editor.Do("key C");
 		Assert.False(PlayerPrefs.HasKey("Generosity-1") || PlayerPrefs.HasKey("Patience-1") || PlayerPrefs.HasKey("Creativity-1") || PlayerPrefs.HasKey("Spirituality-1"));
+		Game.Get<GameTimer>("GameTimer").AddTime(30);
 		editor.Do("key E\nwait 2.5");
 		Assert.True(GameObject.Find("Results/ReplayButton"));
 	}
