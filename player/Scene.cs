@@ -661,6 +661,6 @@ public static class Scene
 				string path = "Plants/GlowAndRainPrefabs/" + helpers[i] + n;
 				Engine.Register(path, Obj(helpers[i] + n, null, 0, 0.3f, 0, 1, 1, 1, "Plants/GlowAndRain/" + helpers[i] + n));
 			}
-		Engine.Register("HUD/Timer/timerforegroundmask", Mat("HUD/Timer/timerforegroundcolorwedge"));
+		Engine.Register("HUD/Timer/timerforegroundmask", Mat("HUD/Timer/timerforegroundmask"));
 	}
 }

@@ -4,7 +4,7 @@ public class TimeWedge : MonoBehaviour
 {
 	public enum Groundage{Foreground, Background};
 	
-	private Groundage m_groundage;
+	private Groundage? m_groundage;
 	public float m_initRotation;
 
 	void Awake() {
@@ -24,8 +24,8 @@ public class TimeWedge : MonoBehaviour
 		
 		Groundage g = groundage == "foreground" ? Groundage.Foreground : Groundage.Background;
 		
-		// The texture is reloaded only when the groundage changes, but the rotation is set on
-		// every call.
+		// The texture is loaded on the first call and again only when the groundage changes, but
+		// the rotation is set on every call.
 		if(m_groundage != g)
 		{
 			m_groundage = g;

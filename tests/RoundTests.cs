@@ -151,6 +151,7 @@ public class RoundTests
 	public void TheTimerSweepsItsQuartersAndEndsTheRound()
 	{
 		var game = Game.Round();
+		Assert.Contains("TopLeftWedge [809,666 870,727] timerforegroundcolorwedge", game.Look());
 		game.Do("wait 31");
 		Assert.Contains("TopRightWedge [870,666 932,727] timerbackgroundcolorwedge", game.Look());
 		Assert.True(GameObject.Find("TimerWedges/BottomRightWedge"));
