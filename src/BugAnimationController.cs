@@ -46,9 +46,8 @@ public class BugAnimationController : MonoBehaviour
 					transform.localScale = new Vector3(1, 1, 1);
 				}
 				
-				// Adds to the current y each step, so height drifts by the summed sine values
-				// rather than resetting.
-				float y = transform.localPosition.y + Mathf.Sin(Mathf.PingPong(Time.time, heightAmplitude)-(0.5f*heightAmplitude));
+				// Height is the sine of a ping-pong centred on zero; defaults give about -0.84..0.84.
+				float y = Mathf.Sin(Mathf.PingPong(Time.time, heightAmplitude)-(0.5f*heightAmplitude));
 				
 				transform.localPosition = new Vector3(x2, y, transform.localPosition.z);
 				

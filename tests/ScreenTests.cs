@@ -39,6 +39,7 @@ public class ScreenTests
 		fadingOut.Play();
 		game.Do("key Alpha8\nwait 28");
 		Assert.InRange(fadingOut.renderer.material.GetColor("_TintColor").a, 0f, 0.02f);
+		Assert.InRange(Game.Get<Transform>("BackgroundGarden/Bug0/BugSprite").localPosition.y, -1f, 1f);
 		Assert.Contains("Bug1/BugSprite", game.Look());
 		Assert.Contains("GardenPlant1 [", game.Look());
 		Assert.Contains("gardenplants@0.25,0.25", game.Look());
