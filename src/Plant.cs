@@ -57,9 +57,8 @@ public class Plant : MonoBehaviour {
 			return m_cloudGridYPosition;
 		}
 		set {
-			// The pan is worked out from the X position as it stands when Y is set, so callers
-			// must set X before Y, as EndMove does. X 0 maps to -0.8 and X 6 maps to 0.8.
-			soundPan = ((float)m_cloudGridXPosition).MapToRange(0f, 6f, -0.8f, 0.8f);
+			// The pan follows the column: Y 0 maps to -0.8 and Y 6 maps to 0.8.
+			soundPan = ((float)value).MapToRange(0f, 6f, -0.8f, 0.8f);
 			m_cloudGridYPosition = value;
 		}
 	}

@@ -90,7 +90,7 @@ public class Shortcuts : MonoBehaviour
             Camera.main.transform.position = tutorial.mainCameraPosition.position;
             // 0.01 minutes is 0.6 seconds of play, which reaches the results page almost at once.
             gameTimer.m_timeLimitMinutes = 0.01f;
-            gameTimer.secondsRemaining = gameTimer.m_timeLimitMinutes / 60f;
+            gameTimer.secondsRemaining = gameTimer.m_timeLimitMinutes * 60f;
             tutorial.BeginGame();
         }
 
