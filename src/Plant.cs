@@ -373,16 +373,15 @@ public class Plant : MonoBehaviour {
 			}
         }
 
-        // Here the name neighborLost is true when the neighbour is still present. The code below
-        // runs only for neighbours that have gone.
+        // The code below runs only for neighbours that have gone.
         foreach(Plant neighbor in neighbors) {
-            bool neighborLost = false;
+            bool neighborRemains = false;
             foreach(Plant plant in tempNeighbors) {
                 if (neighbor.gameObject.GetInstanceID() == plant.gameObject.GetInstanceID()) {
-                    neighborLost = true;
+                    neighborRemains = true;
                 }
             }
-            if(!neighborLost) {
+            if(!neighborRemains) {
                 bool receivedInfluence = true;
                 foreach(PlantTimer counter in transform.GetComponentsInChildren<PlantTimer>()) {
                     if(counter.plant == neighbor.PlantDefinition && counter.instanceId == neighbor.GetInstanceID()) {
@@ -540,7 +539,7 @@ public class Plant : MonoBehaviour {
 	IEnumerator WateringProcess ()
     {
 		watering = true;
-        yield return new WaitForSeconds((float)PlantDefinition.levelGrowTimes[m_currentLevel]);
+        yield return new WaitForSeconds(PlantDefinition.levelGrowTimes[m_currentLevel]);
         if(!plantMoving)
 		{
         	LevelUp();
