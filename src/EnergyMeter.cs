@@ -130,7 +130,7 @@ public class EnergyMeter : MonoBehaviour {
         // 60.
         var numSeason = (int) currentSeason;
 
-        max_energy = (int) energy_increment * (numSeason + 2);
+        max_energy = energy_increment * (numSeason + 2);
         current_energy += energy_increment;
 
         maskX += 1.54f;

@@ -117,7 +117,7 @@ public class GameTimer : MonoBehaviour {
         float secondsRemaining = m_secondsRemaining > timeLimitSeconds ? timeLimitSeconds : m_secondsRemaining;
         // Rotation within the current quarter, from 0 to 90 degrees. With 60 s and 45 s left,
         // 15/60 * 360 = 90, which wraps to 0 by %90.
-        float wedgeRotation = (((m_timeLimitMinutes * 60) - secondsRemaining) * 360) / (m_timeLimitMinutes * 60) % 90;
+        float wedgeRotation = ((timeLimitSeconds - secondsRemaining) * 360) / timeLimitSeconds % 90;
         // Quarters are checked from the last one back. The timer sweeps top-right, then
         // bottom-right, bottom-left and top-left.
         if (0 <= m_secondsRemaining && secondsRemaining < timeLimitSeconds * 0.25) 

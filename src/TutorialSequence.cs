@@ -109,7 +109,7 @@ public class TutorialSequence : MonoBehaviour {
 		
 		// Clicks now go to the main garden's grid.
 		m_tutorialGardenController.tutorialMode = false;
-		m_mom.GetComponent<CharController>().grid = m_gardenController.gameObject.GetComponent<SoilGrid>() as SoilGrid;
+		m_mom.GetComponent<CharController>().grid = m_gardenController.gameObject.GetComponent<SoilGrid>();
 	}
 	
 	public void PlayTransition()
