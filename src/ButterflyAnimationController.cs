@@ -12,7 +12,7 @@ public class ButterflyAnimationController : MonoBehaviour
 		private bool m_looping = true;
 		private float timeSpeed = 0.1f;
 		
-		private Material m_butterflyMateral;
+		private Material m_butterflyMaterial;
 		private Texture2D m_butterflyHighlight;
 		private Texture2D m_butterflyNormal;
 		private float elapsedTime = 0.0f;
@@ -88,15 +88,15 @@ public class ButterflyAnimationController : MonoBehaviour
 		{
 			m_totalFrames = totalFrames;
 			m_looping = looping;
-			m_butterflyMateral.SetTexture("_MainTex", texture);
-			m_butterflyMateral.SetTextureScale("_MainTex", new Vector2(1.0f / m_totalFrames, 1.0f));
-			m_butterflyMateral.SetTextureOffset("_MainTex", Vector2.zero);
+			m_butterflyMaterial.SetTexture("_MainTex", texture);
+			m_butterflyMaterial.SetTextureScale("_MainTex", new Vector2(1.0f / m_totalFrames, 1.0f));
+			m_butterflyMaterial.SetTextureOffset("_MainTex", Vector2.zero);
 			m_frameNum = 0;	
 		}
 
 		void Start ()
 		{
-			m_butterflyMateral = gameObject.renderer.material;
+			m_butterflyMaterial = gameObject.renderer.material;
 			m_butterflyNormal = Resources.Load("butterfly") as Texture2D;
 			m_butterflyHighlight = Resources.Load("butterflyHighlight") as Texture2D;
 			
@@ -107,12 +107,12 @@ public class ButterflyAnimationController : MonoBehaviour
 		{
 			// Highlight swap keeps the current scale and offset, so both textures must be 8-cell
 			// strips.
-			m_butterflyMateral.SetTexture("_MainTex", m_butterflyHighlight);
+			m_butterflyMaterial.SetTexture("_MainTex", m_butterflyHighlight);
 		}
 		
 		void OnMouseExit() 
 		{
-			m_butterflyMateral.SetTexture("_MainTex", m_butterflyNormal);
+			m_butterflyMaterial.SetTexture("_MainTex", m_butterflyNormal);
 		}
 		
 		void OnMouseDown()
@@ -159,7 +159,7 @@ public class ButterflyAnimationController : MonoBehaviour
 		
 				if (m_totalFrames > 1) {
 						m_frameNum++;
-						m_butterflyMateral.SetTextureOffset ("_MainTex", new Vector2 ((m_frameNum - 1) * (1.0f / m_totalFrames), 0.0f)); 
+						m_butterflyMaterial.SetTextureOffset ("_MainTex", new Vector2 ((m_frameNum - 1) * (1.0f / m_totalFrames), 0.0f)); 
 						if (m_frameNum > m_totalFrames - 1) {
 								m_frameNum = 0;
 						}
